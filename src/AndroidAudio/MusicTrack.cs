@@ -3,7 +3,6 @@ using System.Text;
 using Microsoft.Xna.Framework;
 using Android.Media;
 using System.IO;
-using Android.Views;
 using System.Threading.Tasks;
 
 namespace AndroidAudio

@@ -80,7 +80,7 @@ namespace CylaVio
         }
         protected override void Initialize()
         {
-            Purchasing.TrialController.Initialise();
+            global::Purchasing.TrialController.Initialise();
 			base.Initialize();
         }
         void Reset()
@@ -126,7 +126,7 @@ namespace CylaVio
         protected override void Update(GameTime gameTime)
         {
             Torrinix.Global.SoundManager.SoundCheck();
-            Purchasing.TrialController.PurchasingManager.DoUpdate();
+            global::Purchasing.TrialController.PurchasingManager.DoUpdate();
             // While a game runs, the menu only forwards Update; a false return means the game
             // ended, so it is dropped and the menu is restored.
             switch (rendergame)

@@ -14,7 +14,7 @@ namespace Secret_Santa
     /// Asks the player to choose a storage device and returns to the main menu once the choice
     /// completes.
     /// </summary>
-    public class StorageMenu : Code.Menus.MenuBase
+    public class StorageMenu : MenuBase
     {
         SpriteFont menufont;
         bool completed;

@@ -4,7 +4,7 @@ using Android.OS;
 using Android.Content;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Net;
+using Secret_Santa;
 
 namespace StarbeamDefenderGame
 {

@@ -3,8 +3,6 @@ using Android.Content;
 using Android.Media;
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 using Microsoft.Xna.Framework;
 
 namespace Torrinix

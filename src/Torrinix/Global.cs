@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using System.Timers;
+using StarbeamDefenderGame;
 using Android.Content.Res;
 
 namespace Torrinix

@@ -110,7 +110,7 @@ namespace Torrinix
         {
             // Copies the whole asset into memory in 1024-byte chunks; Read returning 0 marks the
             // end of the stream.
-            Stream stream_sound_rip = Global.Assets.Open(filename, Access.Buffer);
+            System.IO.Stream stream_sound_rip = Global.Assets.Open(filename, Access.Buffer);
             MemoryStream memStream = new MemoryStream();
 
             int read;

@@ -274,7 +274,7 @@ namespace Torrinix
                     return false;
 
                 case 99:  // Screen resize Mode
-                    Global.ResizeScreen.Update(elapsedTime);
+                    Global.ResizeScreen.DoGameUpdate(elapsedTime, Global.Controller);
                     break;
 
                 case 98:  // Trailer Mode
@@ -385,7 +385,9 @@ namespace Torrinix
                     break;
 
                 case 99:  // Screen resize Mode
-                    Global.ResizeScreen.Draw();
+                    spriteBatch.Begin();
+                    Global.ResizeScreen.Draw(spriteBatch);
+                    spriteBatch.End();
                     break;
 
                 // Draws nothing; Update resets this index to 0.

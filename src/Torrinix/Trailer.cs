@@ -20,12 +20,12 @@ namespace Torrinix
         public Trailer()
         {
             video = null;
-            player = new VideoPlayer();
         }
 
         public void LoadAndPlayVideo(ContentManager content, string videofile)
         {
             this.video = content.Load<Video>(videofile);
+            player = new VideoPlayer();
             player.Play(video);
         }
 

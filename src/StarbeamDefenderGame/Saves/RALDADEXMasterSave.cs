@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Xml.Serialization;
+using Microsoft.Xna.Framework.Storage;
+
+namespace StarbeamDefenderGame.Saves
+{
+    /// <summary>
+    /// The launcher's own settings, kept as XML in the "RALDADEXMaster" container. Without a
+    /// storage device, loading and saving leave the values as they are.
+    /// </summary>
+    public class RALDADEXMasterSave
+    {
+        private RALDADEXMasterSaveStruct savedata;
+
+        public RALDADEXMasterSave()
+        {
+            savedata.screenscale = 0.9f;
+        }
+
+        public float ScreenScale
+        {
+            get { return savedata.screenscale; }
+            set { savedata.screenscale = value; }
+        }
+
+        public void LoadFromStorage(StorageDevice device)
+        {
+            if (device == null)
+                return;
+            try
+            {
+                IAsyncResult result = device.BeginOpenContainer("RALDADEXMaster", null, null);
+                result.AsyncWaitHandle.WaitOne();
+                StorageContainer container = device.EndOpenContainer(result);
+                if (container.FileExists("mastersave.dat"))
+                {
+                    Stream stream = container.OpenFile("mastersave.dat", FileMode.Open);
+                    XmlSerializer serializer = new XmlSerializer(typeof(RALDADEXMasterSaveStruct));
+                    savedata = (RALDADEXMasterSaveStruct)serializer.Deserialize(stream);
+                    stream.Close();
+                }
+                container.Dispose();
+            }
+            catch
+            {
+
+            }
+        }
+
+        public void SaveToStorage(StorageDevice device)
+        {
+            if (device == null)
+                return;
+            try
+            {
+                IAsyncResult result = device.BeginOpenContainer("RALDADEXMaster", null, null);
+                result.AsyncWaitHandle.WaitOne();
+                StorageContainer container = device.EndOpenContainer(result);
+                Stream stream = container.OpenFile("mastersave.dat", FileMode.Create);
+                XmlSerializer serializer = new XmlSerializer(typeof(RALDADEXMasterSaveStruct));
+                serializer.Serialize(stream, savedata);
+                stream.Close();
+                container.Dispose();
+            }
+            catch
+            {
+
+            }
+        }
+    }
+}

@@ -1,0 +1,106 @@
+// Starts the bundle in this process as Activity1 does, with its storage in a temporary folder,
+// steps it one frame at a time and presses buttons on virtual pads.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CylaVio;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Ouya.Console.Api;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Bundle : IDisposable
+{
+    public readonly string StorageRoot;
+    public readonly MasterMenu Game;
+    public readonly VirtualPad[] Pads;
+    readonly object platform;
+
+    public Bundle(int pads = 1, string storageRoot = null)
+    {
+        StorageRoot = storageRoot ?? Directory.CreateTempSubdirectory("bundle").FullName;
+        Environment.SetEnvironmentVariable("XNA_STORAGE_ROOT", StorageRoot);
+        // A fresh process: the statics that a start sets up are set up again.
+        Purchasing.TrialController.PurchasingManager = new CylaVio.Purchasing.PurchaseManager();
+        Torrinix.Global.SoundManager = new Torrinix.SoundFX();
+        Torrinix.Global.DisplayMenuIndex = 0;
+        // What Activity1.OnCreate does before it runs the launcher.
+        Activity1.PurchaseFacade = new PurchaseFacade();
+        Torrinix.Global.Assets = new Android.App.Activity().Assets;
+        Game = new MasterMenu();
+        platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+        Pads = Enumerable.Range(0, pads).Select(i => new VirtualPad()).ToArray();
+    }
+
+    // What the launcher keeps in its own fields.
+    public T Field<T>(string name) => (T)typeof(MasterMenu).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+
+    // Once the launcher has asked to exit, MonoGame's run loop ends.
+    public bool Exited => (int)platform.GetType().GetField("_isExiting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(platform) > 0;
+
+    // Each frame is what MonoGame's run loop does: read SDL's events (the pads among them), then
+    // one Update and one Draw, about 16 ms of game time.
+    public void Frames(int count)
+    {
+        MethodInfo events = platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
+        for (int i = 0; i < count && !Exited; i++)
+        {
+            events.Invoke(platform, null);
+            Game.RunOneFrame();
+        }
+    }
+
+    public void Wait(int milliseconds) => Frames(milliseconds / 16 + 1);
+
+    public void Press(Buttons button, int pad = 0, int holdframes = 4)
+    {
+        Pads[pad].Set(button, true);
+        Frames(holdframes);
+        Pads[pad].Set(button, false);
+        Frames(2);
+    }
+
+    // The frame as the launcher drew it, 1280x720, before it is scaled to the screen.
+    public Color[] Screen()
+    {
+        RenderTarget2D target = (RenderTarget2D)typeof(MasterMenu).GetField("backbuffer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+        Color[] pixels = new Color[1280 * 720];
+        target.GetData(pixels);
+        return pixels;
+    }
+
+    public Color Pixel(int x, int y) => Screen()[y * 1280 + x];
+
+    // A placeholder texture is one plain colour.
+    public Color ColourOf(string texture) => Colour(Game.Content.Load<Texture2D>(texture));
+
+    public static Color Colour(Texture2D texture)
+    {
+        Color[] pixel = new Color[1];
+        texture.GetData(0, new Rectangle(0, 0, 1, 1), pixel, 0, 1);
+        return pixel[0];
+    }
+
+    // True when most of the frame is that texture, as a full-screen background is.
+    public bool Shows(string texture)
+    {
+        Color colour = ColourOf(texture);
+        Color[] screen = Screen();
+        int samples = 0, matching = 0;
+        for (int i = 0; i < screen.Length; i += 97, samples++)
+            if (screen[i] == colour)
+                matching++;
+        return matching * 2 > samples;
+    }
+
+    public string SavedFile(string container, string file) => Path.Combine(StorageRoot, container, file);
+
+    public void Dispose()
+    {
+        Game.Dispose();
+    }
+}

@@ -1,0 +1,108 @@
+using System.IO;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using StarbeamDefenderGame;
+using Xunit;
+
+public class LauncherTests
+{
+    [Fact]
+    public void StartsOnItsMenuInTrialAndThePadMovesTheSelectionAndExits()
+    {
+        using Bundle bundle = new Bundle();
+        bundle.Wait(400);
+        Assert.Equal("selectionmenu", Torrinix.Global.SoundManager.MusicNowPlaying);
+        Assert.True(Purchasing.TrialController.IsTrialMode);
+        Assert.True(bundle.Shows("Menu/background"));
+        // The selected box is drawn in its own colour, the others darkened.
+        Color aliensiege = bundle.ColourOf("Menu/aliensiege"), santadash = bundle.ColourOf("Menu/santadash");
+        Assert.Equal(aliensiege, bundle.Pixel(248, 375));
+        Assert.NotEqual(santadash, bundle.Pixel(640, 375));
+
+        bundle.Press(Buttons.DPadRight);
+        bundle.Wait(400);
+        Assert.NotEqual(aliensiege, bundle.Pixel(248, 375));
+        Assert.Equal(santadash, bundle.Pixel(640, 375));
+
+        bundle.Press(Buttons.B);
+        Assert.True(bundle.Exited);
+    }
+
+    [Fact]
+    public void TheScreenSizeChosenWithAIsSavedAndTheNextStartUsesIt()
+    {
+        string storage;
+        float chosen;
+        using (Bundle bundle = new Bundle())
+        {
+            storage = bundle.StorageRoot;
+            bundle.Wait(400);
+            Assert.Equal(0.9f, bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod);
+            bundle.Press(Buttons.Y);
+            Assert.True(bundle.Shows("Menu/screensize"));
+            bundle.Pads[0].Set(Buttons.DPadDown, true);
+            bundle.Wait(1500);
+            bundle.Pads[0].Set(Buttons.DPadDown, false);
+            bundle.Wait(200);
+            chosen = bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod;
+            Assert.InRange(chosen, 0.5f, 0.85f);
+            bundle.Press(Buttons.A);
+            Assert.True(bundle.Shows("Menu/background"));
+            Assert.True(File.Exists(bundle.SavedFile("RALDADEXMaster", "mastersave.dat")));
+        }
+        using (Bundle bundle = new Bundle(storageRoot: storage))
+        {
+            bundle.Wait(100);
+            Assert.Equal(chosen, bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod);
+        }
+    }
+
+    [Fact]
+    public void BClosesTheScreenSizeMenuWithTheOldSizeAndTheGrowingFactorStopsAtFullScreen()
+    {
+        using Bundle bundle = new Bundle();
+        bundle.Wait(400);
+        bundle.Press(Buttons.Y);
+        bundle.Pads[0].Set(Buttons.DPadUp, true);
+        bundle.Wait(2000);
+        bundle.Pads[0].Set(Buttons.DPadUp, false);
+        bundle.Wait(200);
+        Assert.Equal(1f, bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod);
+        bundle.Press(Buttons.B);
+        Assert.True(bundle.Shows("Menu/background"));
+        Assert.Equal(0.9f, bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod);
+        Assert.False(bundle.Exited);
+    }
+
+    [Fact]
+    public void TheFirstBoxShowsTheLoadingScreenAndGivesControlBack()
+    {
+        using Bundle bundle = new Bundle();
+        bundle.Wait(400);
+        bundle.Pads[0].Set(Buttons.A, true);
+        bundle.Frames(1);
+        Assert.True(bundle.Shows("Menu/loading"));
+        bundle.Pads[0].Set(Buttons.A, false);
+        bundle.Frames(3);
+        Assert.Same(bundle.Game.Content, FileAndGamerServices.content);
+        Assert.True(bundle.Shows("Menu/background"));
+        Assert.Equal(0, bundle.Field<int>("rendergame"));
+    }
+
+    [Theory]
+    [InlineData(1, "SantaDash/Menus/lwclogo")]
+    [InlineData(2, "Starbeam/MainMenu/lwclogo")]
+    public void AOnTheOtherBoxesStartsTheirGame(int box, string splash)
+    {
+        using Bundle bundle = new Bundle();
+        bundle.Wait(400);
+        for (int i = 0; i < box; i++)
+        {
+            bundle.Press(Buttons.DPadRight);
+            bundle.Wait(400);
+        }
+        bundle.Press(Buttons.A);
+        bundle.Wait(500);
+        Assert.True(bundle.Shows(splash));
+    }
+}

@@ -24,15 +24,23 @@ namespace StarbeamDefenderGame.Saves
             set { savedata.screenscale = value; }
         }
 
+        /// <summary>
+        /// Blocks until the container is open.
+        /// </summary>
+        private static StorageContainer OpenContainer(StorageDevice device)
+        {
+            IAsyncResult result = device.BeginOpenContainer("RALDADEXMaster", null, null);
+            result.AsyncWaitHandle.WaitOne();
+            return device.EndOpenContainer(result);
+        }
+
         public void LoadFromStorage(StorageDevice device)
         {
             if (device == null)
                 return;
             try
             {
-                IAsyncResult result = device.BeginOpenContainer("RALDADEXMaster", null, null);
-                result.AsyncWaitHandle.WaitOne();
-                StorageContainer container = device.EndOpenContainer(result);
+                StorageContainer container = OpenContainer(device);
                 if (container.FileExists("mastersave.dat"))
                 {
                     Stream stream = container.OpenFile("mastersave.dat", FileMode.Open);
@@ -54,9 +62,7 @@ namespace StarbeamDefenderGame.Saves
                 return;
             try
             {
-                IAsyncResult result = device.BeginOpenContainer("RALDADEXMaster", null, null);
-                result.AsyncWaitHandle.WaitOne();
-                StorageContainer container = device.EndOpenContainer(result);
+                StorageContainer container = OpenContainer(device);
                 Stream stream = container.OpenFile("mastersave.dat", FileMode.Create);
                 XmlSerializer serializer = new XmlSerializer(typeof(RALDADEXMasterSaveStruct));
                 serializer.Serialize(stream, savedata);

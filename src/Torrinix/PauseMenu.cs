@@ -95,9 +95,9 @@ namespace Torrinix
                     gamepad.ThumbSticks.Left.Y < 0.0)
                 {
                     SelectedItem++;
-                    if (SelectedItem > 3)
+                    if (SelectedItem > 2)
                     {
-                        SelectedItem = 3;
+                        SelectedItem = 2;
                     }
                     KeyDelay = 250;
                 }

@@ -29,8 +29,8 @@ namespace Torrinix
         private int Flash;
         private int NextChange;
         /// <summary>
-        /// Set once a start input is seen. After that, input is no longer polled and each update
-        /// only switches the menu index.
+        /// Set once a start input is seen. After that, input is no longer polled and the next
+        /// update hands over the chosen storage and switches the menu index.
         /// </summary>
         private bool ShowingStorageSelect;
         IAsyncResult StorageResult;
@@ -76,11 +76,14 @@ namespace Torrinix
 
 
         /// <summary>
-        /// The storage selector result is never checked. The first update after the start press
-        /// moves straight on to menu index 1.
+        /// The first update after the start press ends the storage selector, gives the chosen
+        /// device to the save manager, loads the saved scores and settings, and moves on to menu
+        /// index 1.
         /// </summary>
         private void CheckEndSelect()
         {
+            Global.SaveFileManager.SetDevice(StorageDevice.EndShowSelector(StorageResult));
+            Global.SaveFileManager.LoadData();
             Global.DisplayMenuIndex = 1;
            
         }

@@ -1,6 +1,7 @@
 // Starts the bundle in this process as Activity1 does, with its storage in a temporary folder,
 // steps it one frame at a time and presses buttons on virtual pads.
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -54,7 +55,31 @@ public sealed class Bundle : IDisposable
         }
     }
 
-    public void Wait(int milliseconds) => Frames(milliseconds / 16 + 1);
+    // Runs frames for that long in real time, which the game's clock follows (a slow frame runs
+    // several updates).
+    public void Wait(int milliseconds)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (clock.ElapsedMilliseconds < milliseconds && !Exited)
+            Frames(1);
+    }
+
+    public void Until(Func<bool> done, int milliseconds = 4000)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (!done() && clock.ElapsedMilliseconds < milliseconds)
+            Frames(1);
+        Assert.True(done());
+    }
+
+    // Holds a button until the game has acted on it, then lets go.
+    public void Hold(Buttons button, Func<bool> done, int pad = 0)
+    {
+        Pads[pad].Set(button, true);
+        Until(done);
+        Pads[pad].Set(button, false);
+        Frames(2);
+    }
 
     public void Press(Buttons button, int pad = 0, int holdframes = 4)
     {
@@ -62,6 +87,17 @@ public sealed class Bundle : IDisposable
         Frames(holdframes);
         Pads[pad].Set(button, false);
         Frames(2);
+    }
+
+    // On the launcher's menu: right on the pad up to that box, then A until its game is loaded.
+    public void Start(int box)
+    {
+        while (Field<int>("selection") < box)
+        {
+            int next = Field<int>("selection") + 1;
+            Hold(Buttons.DPadRight, () => Field<int>("selection") == next);
+        }
+        Hold(Buttons.A, () => Field<int>("rendergame") != 0);
     }
 
     // The frame as the launcher drew it, 1280x720, before it is scaled to the screen.

@@ -10,7 +10,7 @@ public class LauncherTests
     public void StartsOnItsMenuInTrialAndThePadMovesTheSelectionAndExits()
     {
         using Bundle bundle = new Bundle();
-        bundle.Wait(400);
+        bundle.Frames(2);
         Assert.Equal("selectionmenu", Torrinix.Global.SoundManager.MusicNowPlaying);
         Assert.True(Purchasing.TrialController.IsTrialMode);
         Assert.True(bundle.Shows("Menu/background"));
@@ -19,13 +19,10 @@ public class LauncherTests
         Assert.Equal(aliensiege, bundle.Pixel(248, 375));
         Assert.NotEqual(santadash, bundle.Pixel(640, 375));
 
-        bundle.Press(Buttons.DPadRight);
-        bundle.Wait(400);
+        bundle.Hold(Buttons.DPadRight, () => bundle.Pixel(640, 375) == santadash);
         Assert.NotEqual(aliensiege, bundle.Pixel(248, 375));
-        Assert.Equal(santadash, bundle.Pixel(640, 375));
 
-        bundle.Press(Buttons.B);
-        Assert.True(bundle.Exited);
+        bundle.Hold(Buttons.B, () => bundle.Exited);
     }
 
     [Fact]
@@ -36,23 +33,21 @@ public class LauncherTests
         using (Bundle bundle = new Bundle())
         {
             storage = bundle.StorageRoot;
-            bundle.Wait(400);
+            bundle.Frames(2);
             Assert.Equal(0.9f, bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod);
-            bundle.Press(Buttons.Y);
-            Assert.True(bundle.Shows("Menu/screensize"));
+            bundle.Hold(Buttons.Y, () => bundle.Shows("Menu/screensize"));
             bundle.Pads[0].Set(Buttons.DPadDown, true);
             bundle.Wait(1500);
             bundle.Pads[0].Set(Buttons.DPadDown, false);
             bundle.Wait(200);
             chosen = bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod;
             Assert.InRange(chosen, 0.5f, 0.85f);
-            bundle.Press(Buttons.A);
-            Assert.True(bundle.Shows("Menu/background"));
+            bundle.Hold(Buttons.A, () => bundle.Shows("Menu/background"));
             Assert.True(File.Exists(bundle.SavedFile("RALDADEXMaster", "mastersave.dat")));
         }
         using (Bundle bundle = new Bundle(storageRoot: storage))
         {
-            bundle.Wait(100);
+            bundle.Frames(2);
             Assert.Equal(chosen, bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod);
         }
     }
@@ -61,15 +56,14 @@ public class LauncherTests
     public void BClosesTheScreenSizeMenuWithTheOldSizeAndTheGrowingFactorStopsAtFullScreen()
     {
         using Bundle bundle = new Bundle();
-        bundle.Wait(400);
-        bundle.Press(Buttons.Y);
+        bundle.Frames(1);
+        bundle.Hold(Buttons.Y, () => bundle.Shows("Menu/screensize"));
         bundle.Pads[0].Set(Buttons.DPadUp, true);
         bundle.Wait(2000);
         bundle.Pads[0].Set(Buttons.DPadUp, false);
         bundle.Wait(200);
         Assert.Equal(1f, bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod);
-        bundle.Press(Buttons.B);
-        Assert.True(bundle.Shows("Menu/background"));
+        bundle.Hold(Buttons.B, () => bundle.Shows("Menu/background"));
         Assert.Equal(0.9f, bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod);
         Assert.False(bundle.Exited);
     }
@@ -78,14 +72,10 @@ public class LauncherTests
     public void TheFirstBoxShowsTheLoadingScreenAndGivesControlBack()
     {
         using Bundle bundle = new Bundle();
-        bundle.Wait(400);
-        bundle.Pads[0].Set(Buttons.A, true);
         bundle.Frames(1);
-        Assert.True(bundle.Shows("Menu/loading"));
-        bundle.Pads[0].Set(Buttons.A, false);
-        bundle.Frames(3);
+        bundle.Hold(Buttons.A, () => bundle.Shows("Menu/loading"));
+        bundle.Until(() => bundle.Shows("Menu/background"));
         Assert.Same(bundle.Game.Content, FileAndGamerServices.content);
-        Assert.True(bundle.Shows("Menu/background"));
         Assert.Equal(0, bundle.Field<int>("rendergame"));
     }
 
@@ -95,14 +85,7 @@ public class LauncherTests
     public void AOnTheOtherBoxesStartsTheirGame(int box, string splash)
     {
         using Bundle bundle = new Bundle();
-        bundle.Wait(400);
-        for (int i = 0; i < box; i++)
-        {
-            bundle.Press(Buttons.DPadRight);
-            bundle.Wait(400);
-        }
-        bundle.Press(Buttons.A);
-        bundle.Wait(500);
-        Assert.True(bundle.Shows(splash));
+        bundle.Start(box);
+        bundle.Until(() => bundle.Shows(splash));
     }
 }

@@ -19,56 +19,21 @@ public class StarbeamTests
     const string Unlock = "lwcclassicsvol1_unlock";
 
     // A on the launcher's third box.
-    static void StartStarbeam(Bundle bundle)
-    {
-        bundle.Wait(400);
-        for (int i = 0; i < 2; i++)
-        {
-            bundle.Press(Buttons.DPadRight);
-            bundle.Wait(400);
-        }
-        bundle.Press(Buttons.A);
-    }
+    static void StartStarbeam(Bundle bundle) => bundle.Start(2);
 
     static void ToMainMenu(Bundle bundle, int pad = 0)
     {
         StartStarbeam(bundle);
-        Until(bundle, () => Global.DisplayMenuIndex == 5, 8000);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 1, pad);
+        bundle.Until(() => Global.DisplayMenuIndex == 5, 8000);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 1, pad);
     }
 
     // Start New Game, and A past the briefing.
     static void ToLevelOne(Bundle bundle)
     {
         ToMainMenu(bundle);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 11);
-        Hold(bundle, Buttons.A, () => !Global.LevelOne.ShowingIntro);
-    }
-
-    static void Until(Bundle bundle, Func<bool> done, int ms = 4000)
-    {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!done() && clock.ElapsedMilliseconds < ms)
-            bundle.Frames(1);
-        Assert.True(done());
-    }
-
-    // Runs frames for that long in real time, which the game's clock follows (a slow frame runs
-    // several updates).
-    static void Idle(Bundle bundle, int ms)
-    {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (clock.ElapsedMilliseconds < ms)
-            bundle.Frames(1);
-    }
-
-    // Holds a button until the game has acted on it, then lets go.
-    static void Hold(Bundle bundle, Buttons button, Func<bool> done, int pad = 0)
-    {
-        bundle.Pads[pad].Set(button, true);
-        Until(bundle, done);
-        bundle.Pads[pad].Set(button, false);
-        bundle.Frames(2);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 11);
+        bundle.Hold(Buttons.A, () => !Global.LevelOne.ShowingIntro);
     }
 
     // Tilts the left stick up or down until the menu highlights the row wanted.
@@ -110,15 +75,15 @@ public class StarbeamTests
     {
         using Bundle bundle = new Bundle();
         StartStarbeam(bundle);
-        Until(bundle, () => bundle.Shows("Starbeam/MainMenu/lwclogo"));
+        bundle.Until(() => bundle.Shows("Starbeam/MainMenu/lwclogo"));
         Assert.Equal(0, Global.DisplayMenuIndex);
-        Until(bundle, () => Global.DisplayMenuIndex == 5, 8000);
+        bundle.Until(() => Global.DisplayMenuIndex == 5, 8000);
         bundle.Frames(2);
         Assert.True(bundle.Shows("Starbeam/MainMenu/background"));
         Assert.Equal("mainmenu", Global.SoundManager.MusicNowPlaying);
         Assert.False(File.Exists(bundle.SavedFile("StarbeamSaves", "highscores.dat")));
 
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 1);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 1);
         Assert.Equal(PlayerIndex.One, Global.Controller);
         // The chosen storage is opened and the (empty) table and settings written to it.
         Assert.True(File.Exists(bundle.SavedFile("StarbeamSaves", "highscores.dat")));
@@ -133,20 +98,20 @@ public class StarbeamTests
     {
         using Bundle bundle = new Bundle();
         ToMainMenu(bundle);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 11);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 11);
         Assert.Equal(1, Global.LevelLoaded);
         Assert.Equal("level1", Global.SoundManager.MusicNowPlaying);
         bundle.Frames(2);
         Assert.True(bundle.Shows("Starbeam/Level1/briefingscreen"));
 
-        Hold(bundle, Buttons.A, () => !Global.LevelOne.ShowingIntro);
+        bundle.Hold(Buttons.A, () => !Global.LevelOne.ShowingIntro);
         bundle.Wait(500);
         Assert.True(Global.Buildings.Take(5).All(b => b.Life == 150));
         Assert.True(Drawn(bundle, "Starbeam/Level1/building"));
         Assert.True(Drawn(bundle, "Starbeam/Units/ship"));
-        Hold(bundle, Buttons.A, () => Drawn(bundle, "Starbeam/Level1/laser"));
+        bundle.Hold(Buttons.A, () => Drawn(bundle, "Starbeam/Level1/laser"));
         // The first round starts after its 5 s banner and sends the saucers.
-        Until(bundle, () => Global.AI.CheckForActiveEnemies() > 0, 12000);
+        bundle.Until(() => Global.AI.CheckForActiveEnemies() > 0, 12000);
         Assert.Equal(11, Global.DisplayMenuIndex);
     }
 
@@ -155,27 +120,27 @@ public class StarbeamTests
     {
         using Bundle bundle = new Bundle();
         ToLevelOne(bundle);
-        Hold(bundle, Buttons.Start, () => Global.DisplayMenuIndex == 3);
+        bundle.Hold(Buttons.Start, () => Global.DisplayMenuIndex == 3);
         Assert.Equal(1, Global.Pause);
         Assert.True(Drawn(bundle, "Starbeam/MainMenu/pause"));
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 11);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 11);
         Assert.Equal(0, Global.Pause);
 
-        Hold(bundle, Buttons.Start, () => Global.DisplayMenuIndex == 3);
+        bundle.Hold(Buttons.Start, () => Global.DisplayMenuIndex == 3);
         Select(bundle, Global.PauseScreen, "SelectedItem", 1);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 6);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 6);
         // Right on the effects row: one step of 5.
         bundle.Pads[0].LeftStick(1, 0);
-        Until(bundle, () => Private<int>(Global.SoundMenu, "SoundVol") != 50);
+        bundle.Until(() => Private<int>(Global.SoundMenu, "SoundVol") != 50);
         bundle.Pads[0].LeftStick(0, 0);
         bundle.Frames(2);
         Assert.Equal(55, Private<int>(Global.SoundMenu, "SoundVol"));
         Select(bundle, Global.SoundMenu, "MenuOption", 2);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 3);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 3);
         Assert.Equal(55, Global.SoundManager.SoundFXVolume);
 
         Select(bundle, Global.PauseScreen, "SelectedItem", 2);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 2);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 2);
         bundle.Frames(2);
         Assert.True(bundle.Shows("Starbeam/MainMenu/gameover"));
         Assert.Equal("gameover", Global.SoundManager.MusicNowPlaying);
@@ -191,10 +156,10 @@ public class StarbeamTests
             storage = bundle.StorageRoot;
             ToLevelOne(bundle);
             Global.PlayerInfo.Score = 4321;
-            Hold(bundle, Buttons.Start, () => Global.DisplayMenuIndex == 3);
+            bundle.Hold(Buttons.Start, () => Global.DisplayMenuIndex == 3);
             Select(bundle, Global.PauseScreen, "SelectedItem", 2);
-            Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 2);
-            Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 1);
+            bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 2);
+            bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 1);
             string saved = File.ReadAllText(bundle.SavedFile("StarbeamSaves", "highscores.dat"));
             Assert.Contains("<Name>Unknown Hero</Name>", saved);
             Assert.Contains("<Score>4321</Score>", saved);
@@ -202,9 +167,9 @@ public class StarbeamTests
         using (Bundle bundle = new Bundle(storageRoot: storage))
         {
             ToMainMenu(bundle);
-            Idle(bundle, 3000);
+            bundle.Wait(3000);
             Assert.Equal(1, Global.DisplayMenuIndex);
-            Until(bundle, () => Global.DisplayMenuIndex == 7, 5000);
+            bundle.Until(() => Global.DisplayMenuIndex == 7, 5000);
             bundle.Frames(2);
             Assert.True(bundle.Shows("Starbeam/MainMenu/highscores"));
             Assert.Equal(4321, Global.SaveFileManager.Save[0].Score);
@@ -221,13 +186,13 @@ public class StarbeamTests
         Activity1.PurchaseFacade.Products.Add(new Product { Identifier = Unlock, PriceInCents = 199 });
         ToMainMenu(bundle);
         Select(bundle, Global.mainMenu, "CurrentSelect", 2);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 10);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 10);
         bundle.Frames(2);
         Assert.True(bundle.Shows("Starbeam/MainMenu/purchaseme"));
         Assert.Equal("$1.99", TrialController.PurchasingManager.GetPrice(Unlock));
 
         // The store refuses: the menu hears it and goes back to the main menu.
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 1);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 1);
         Assert.True(TrialController.IsTrialMode);
         Assert.False(Global.PurchaseScreen.ContinueOnPurchase);
     }
@@ -238,7 +203,7 @@ public class StarbeamTests
         using Bundle bundle = new Bundle();
         ToMainMenu(bundle);
         Select(bundle, Global.mainMenu, "CurrentSelect", 3);
-        Hold(bundle, Buttons.A, () => bundle.Field<int>("rendergame") == 0);
+        bundle.Hold(Buttons.A, () => bundle.Field<int>("rendergame") == 0);
         Assert.Null(bundle.Field<Starbeam>("starbeamgame"));
         Assert.Equal(0, Global.DisplayMenuIndex);
         bundle.Wait(200);
@@ -282,12 +247,12 @@ public class StarbeamTests
         Activity1.PurchaseFacade.Receipts.Add(new Receipt { Identifier = Unlock });
         ToMainMenu(bundle);
         Select(bundle, Global.mainMenu, "CurrentSelect", 2);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 7);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 7);
         bundle.Frames(2);
         Assert.True(bundle.Shows("Starbeam/MainMenu/highscores"));
         // An empty table draws no row.
         Assert.False(DrawnOver(bundle, "Starbeam/MainMenu/highscores", 450, 268, 100));
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 1);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 1);
     }
 
     // Rules the jobs rest on.
@@ -305,11 +270,11 @@ public class StarbeamTests
 
         ToMainMenu(bundle);
         Assert.Equal(ranked, Global.SaveFileManager.Save.Select(r => r.Score));
-        Until(bundle, () => Global.DisplayMenuIndex == 7, 7000);
+        bundle.Until(() => Global.DisplayMenuIndex == 7, 7000);
         Assert.Equal(0, Private<int>(Global.HighScoresMenu, "DisplayFrom"));
-        Until(bundle, () => Private<int>(Global.HighScoresMenu, "DisplayFrom") == 10, 7000);
+        bundle.Until(() => Private<int>(Global.HighScoresMenu, "DisplayFrom") == 10, 7000);
         Assert.Equal(7, Global.DisplayMenuIndex);
-        Until(bundle, () => Global.DisplayMenuIndex == 1, 7000);
+        bundle.Until(() => Global.DisplayMenuIndex == 1, 7000);
     }
 
     [Fact]
@@ -323,7 +288,7 @@ public class StarbeamTests
         bundle.Pads[0].LeftStick(0, 0);
         Assert.Equal(0, Private<int>(Global.mainMenu, "CurrentSelect"));
         bundle.Pads[1].LeftStick(0, -1);
-        Until(bundle, () => Private<int>(Global.mainMenu, "CurrentSelect") == 1);
+        bundle.Until(() => Private<int>(Global.mainMenu, "CurrentSelect") == 1);
         bundle.Pads[1].LeftStick(0, 0);
     }
 
@@ -332,12 +297,12 @@ public class StarbeamTests
     {
         using Bundle bundle = new Bundle();
         ToLevelOne(bundle);
-        Hold(bundle, Buttons.Start, () => Global.DisplayMenuIndex == 3);
+        bundle.Hold(Buttons.Start, () => Global.DisplayMenuIndex == 3);
         bundle.Pads[0].LeftStick(0, -1);
         bundle.Wait(1500);
         bundle.Pads[0].LeftStick(0, 0);
         bundle.Frames(2);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 2);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 2);
     }
 
     [Fact]
@@ -346,7 +311,7 @@ public class StarbeamTests
         using Bundle bundle = new Bundle();
         ToMainMenu(bundle);
         Select(bundle, Global.mainMenu, "CurrentSelect", 1);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex == 6);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 6);
         bundle.Pads[0].LeftStick(1, 0);
         bundle.Wait(2000);
         bundle.Pads[0].LeftStick(0, 0);
@@ -357,7 +322,7 @@ public class StarbeamTests
         bundle.Pads[0].LeftStick(0, 0);
         bundle.Frames(2);
         Select(bundle, Global.SoundMenu, "MenuOption", 2);
-        Hold(bundle, Buttons.A, () => Global.DisplayMenuIndex != 6);
+        bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex != 6);
         Assert.Equal(1, Global.DisplayMenuIndex);
         Assert.Equal(100, Global.SoundManager.SoundFXVolume);
         Assert.Equal(0, Global.SoundManager.MusicVolume);

@@ -464,4 +464,21 @@ public class SantaDashTests
         b.Pads[0].Set(prompt.Button, false);
         Assert.Equal(0, Santa(level).Mistakes);
     }
+
+    [Fact]
+    public void TheRaceJoinScreenOpensEmptyOnEveryVisit()
+    {
+        using Bundle b = StartDash(pads: 2, full: true);
+        Choose(b, 1, 10);
+        Choose(b, 0, 11);
+        b.Press(Buttons.A, 1, 1);
+        Assert.Equal(1f, Get<Vector4>(Get<object>(Dash(b), "multiplayerracemenu"), "enabledplayers").Y);
+        // B on pad One, which has not joined, leaves.
+        b.Press(Buttons.B, 0, 1);
+        Until(b, () => Screen(b) == 0, 2000, "the main menu");
+        Ready(b);
+        Choose(b, 1, 10);
+        Choose(b, 0, 11);
+        Assert.Equal(0f, Get<Vector4>(Get<object>(Dash(b), "multiplayerracemenu"), "enabledplayers").Y);
+    }
 }

@@ -581,8 +581,8 @@ namespace Secret_Santa
                                 case 2:
                                     multiplayermenu.Reset();
                                     break;
-                                case 3:
-                                    multiplayermenu.Reset();
+                                case 11:
+                                    multiplayerracemenu.Reset();
                                     break;
                             }
                         }

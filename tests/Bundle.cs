@@ -38,7 +38,19 @@ public sealed class Bundle : IDisposable
     }
 
     // What the launcher keeps in its own fields.
-    public T Field<T>(string name) => (T)typeof(MasterMenu).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+    public T Field<T>(string name) => Private<T>(Game, name);
+
+    // A private field of the object or of one of its base classes.
+    public static T Private<T>(object o, string name)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo field = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+            if (field != null)
+                return (T)field.GetValue(o);
+        }
+        throw new MissingFieldException(o.GetType().Name, name);
+    }
 
     // Once the launcher has asked to exit, MonoGame's run loop ends.
     public bool Exited => (int)platform.GetType().GetField("_isExiting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(platform) > 0;
@@ -64,12 +76,12 @@ public sealed class Bundle : IDisposable
             Frames(1);
     }
 
-    public void Until(Func<bool> done, int milliseconds = 4000)
+    public void Until(Func<bool> done, int milliseconds = 4000, string what = "the state")
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!done() && clock.ElapsedMilliseconds < milliseconds)
             Frames(1);
-        Assert.True(done());
+        Assert.True(done(), "timed out waiting for " + what);
     }
 
     // Holds a button until the game has acted on it, then lets go.

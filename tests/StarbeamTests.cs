@@ -40,17 +40,15 @@ public class StarbeamTests
     static void Select(Bundle bundle, object menu, string field, int row)
     {
         Stopwatch clock = Stopwatch.StartNew();
-        while (Private<int>(menu, field) != row && clock.ElapsedMilliseconds < 4000)
+        while (Bundle.Private<int>(menu, field) != row && clock.ElapsedMilliseconds < 4000)
         {
-            bundle.Pads[0].LeftStick(0, Private<int>(menu, field) < row ? -1 : 1);
+            bundle.Pads[0].LeftStick(0, Bundle.Private<int>(menu, field) < row ? -1 : 1);
             bundle.Frames(1);
         }
         bundle.Pads[0].LeftStick(0, 0);
         bundle.Frames(2);
-        Assert.Equal(row, Private<int>(menu, field));
+        Assert.Equal(row, Bundle.Private<int>(menu, field));
     }
-
-    static T Private<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
     static bool Drawn(Bundle bundle, string texture) => bundle.Screen().Contains(bundle.ColourOf(texture));
 
@@ -131,10 +129,10 @@ public class StarbeamTests
         bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 6);
         // Right on the effects row: one step of 5.
         bundle.Pads[0].LeftStick(1, 0);
-        bundle.Until(() => Private<int>(Global.SoundMenu, "SoundVol") != 50);
+        bundle.Until(() => Bundle.Private<int>(Global.SoundMenu, "SoundVol") != 50);
         bundle.Pads[0].LeftStick(0, 0);
         bundle.Frames(2);
-        Assert.Equal(55, Private<int>(Global.SoundMenu, "SoundVol"));
+        Assert.Equal(55, Bundle.Private<int>(Global.SoundMenu, "SoundVol"));
         Select(bundle, Global.SoundMenu, "MenuOption", 2);
         bundle.Hold(Buttons.A, () => Global.DisplayMenuIndex == 3);
         Assert.Equal(55, Global.SoundManager.SoundFXVolume);
@@ -144,7 +142,7 @@ public class StarbeamTests
         bundle.Frames(2);
         Assert.True(bundle.Shows("Starbeam/MainMenu/gameover"));
         Assert.Equal("gameover", Global.SoundManager.MusicNowPlaying);
-        Assert.Equal("You Deserted Your Post", Private<string>(Global.GameEnd, "Reason"));
+        Assert.Equal("You Deserted Your Post", Bundle.Private<string>(Global.GameEnd, "Reason"));
     }
 
     [Fact]
@@ -237,7 +235,7 @@ public class StarbeamTests
         Assert.Equal(2, Global.DisplayMenuIndex);
         bundle.Frames(2);
         Assert.True(bundle.Shows("Starbeam/MainMenu/gameover"));
-        Assert.Equal("Trial Mode Has Been Completed", Private<string>(Global.GameEnd, "Reason"));
+        Assert.Equal("Trial Mode Has Been Completed", Bundle.Private<string>(Global.GameEnd, "Reason"));
     }
 
     [Fact]
@@ -271,8 +269,8 @@ public class StarbeamTests
         ToMainMenu(bundle);
         Assert.Equal(ranked, Global.SaveFileManager.Save.Select(r => r.Score));
         bundle.Until(() => Global.DisplayMenuIndex == 7, 7000);
-        Assert.Equal(0, Private<int>(Global.HighScoresMenu, "DisplayFrom"));
-        bundle.Until(() => Private<int>(Global.HighScoresMenu, "DisplayFrom") == 10, 7000);
+        Assert.Equal(0, Bundle.Private<int>(Global.HighScoresMenu, "DisplayFrom"));
+        bundle.Until(() => Bundle.Private<int>(Global.HighScoresMenu, "DisplayFrom") == 10, 7000);
         Assert.Equal(7, Global.DisplayMenuIndex);
         bundle.Until(() => Global.DisplayMenuIndex == 1, 7000);
     }
@@ -286,9 +284,9 @@ public class StarbeamTests
         bundle.Pads[0].LeftStick(0, -1);
         bundle.Wait(500);
         bundle.Pads[0].LeftStick(0, 0);
-        Assert.Equal(0, Private<int>(Global.mainMenu, "CurrentSelect"));
+        Assert.Equal(0, Bundle.Private<int>(Global.mainMenu, "CurrentSelect"));
         bundle.Pads[1].LeftStick(0, -1);
-        bundle.Until(() => Private<int>(Global.mainMenu, "CurrentSelect") == 1);
+        bundle.Until(() => Bundle.Private<int>(Global.mainMenu, "CurrentSelect") == 1);
         bundle.Pads[1].LeftStick(0, 0);
     }
 

@@ -383,8 +383,8 @@ public class SantaDashTests
         Choose(b, 0, 11);
         b.Press(Buttons.A, 1, 1);
         Assert.Equal(1f, Bundle.Private<Vector4>(Bundle.Private<object>(Dash(b), "multiplayerracemenu"), "enabledplayers").Y);
-        // B on pad One, which has not joined, leaves.
-        b.Press(Buttons.B, 0, 1);
+        // Back on pad Two leaves.
+        b.Press(Buttons.Back, 1, 1);
         b.Until(() => Screen(b) == 0, 2000, "the main menu");
         Ready(b);
         Choose(b, 1, 10);

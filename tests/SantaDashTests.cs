@@ -47,9 +47,18 @@ public class SantaDashTests
             Activity1.PurchaseFacade.Receipts.Add(new Receipt { Identifier = "lwcclassicsvol1_unlock" });
         if (priced)
             Activity1.PurchaseFacade.Products.Add(new Product { Identifier = "lwcclassicsvol1_unlock", PriceInCents = 199 });
-        b.Start(1);
-        b.Until(() => Dash(b) != null && Screen(b) == 0, 10000, "the main menu");
-        Ready(b);
+        try
+        {
+            b.Start(1);
+            b.Until(() => Dash(b) != null && Screen(b) == 0, 10000, "the main menu");
+            Ready(b);
+        }
+        catch
+        {
+            // Disposed here, as no using holds it yet, so that the next test's pads are its own.
+            b.Dispose();
+            throw;
+        }
         return b;
     }
 

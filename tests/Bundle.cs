@@ -115,21 +115,18 @@ public sealed class Bundle : IDisposable
     // The frame as the launcher drew it, 1280x720, before it is scaled to the screen.
     public Color[] Screen()
     {
-        RenderTarget2D target = (RenderTarget2D)typeof(MasterMenu).GetField("backbuffer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
         Color[] pixels = new Color[1280 * 720];
-        target.GetData(pixels);
+        Field<RenderTarget2D>("backbuffer").GetData(pixels);
         return pixels;
     }
 
     public Color Pixel(int x, int y) => Screen()[y * 1280 + x];
 
     // A placeholder texture is one plain colour.
-    public Color ColourOf(string texture) => Colour(Game.Content.Load<Texture2D>(texture));
-
-    public static Color Colour(Texture2D texture)
+    public Color ColourOf(string texture)
     {
         Color[] pixel = new Color[1];
-        texture.GetData(0, new Rectangle(0, 0, 1, 1), pixel, 0, 1);
+        Game.Content.Load<Texture2D>(texture).GetData(0, new Rectangle(0, 0, 1, 1), pixel, 0, 1);
         return pixel[0];
     }
 

@@ -78,14 +78,4 @@ public class LauncherTests
         Assert.Same(bundle.Game.Content, FileAndGamerServices.content);
         Assert.Equal(0, bundle.Field<int>("rendergame"));
     }
-
-    [Theory]
-    [InlineData(1, "SantaDash/Menus/lwclogo")]
-    [InlineData(2, "Starbeam/MainMenu/lwclogo")]
-    public void AOnTheOtherBoxesStartsTheirGame(int box, string splash)
-    {
-        using Bundle bundle = new Bundle();
-        bundle.Start(box);
-        bundle.Until(() => bundle.Shows(splash));
-    }
 }

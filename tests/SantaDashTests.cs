@@ -236,14 +236,21 @@ public class SantaDashTests
         Assert.Equal(0, Count(b, new Rectangle(945, 380, 300, 20), Color.Red));
     }
 
-    [Fact]
-    public void CoopPlayTakesTurnsAndSavesTheTeamsDistance()
+    // In the full version with two pads: MULTIPLAYER, COOP PLAY, and both pads join.
+    static Bundle JoinCoop()
     {
-        using Bundle b = StartDash(pads: 2, full: true);
+        Bundle b = StartDash(pads: 2, full: true);
         Choose(b, 1, 10);
         Choose(b, 1, 2);
         b.Press(Buttons.A, 0, 1);
         b.Press(Buttons.A, 1, 1);
+        return b;
+    }
+
+    [Fact]
+    public void CoopPlayTakesTurnsAndSavesTheTeamsDistance()
+    {
+        using Bundle b = JoinCoop();
         b.Press(Buttons.X, 0, 1);
         b.Until(() => Screen(b) == 3, 2000, "the coop level");
         HangBase level = Level(b, "levelmultiplayerturns");
@@ -326,11 +333,7 @@ public class SantaDashTests
     [Fact]
     public void CoopPausesOnStartOnlyAfterTheStartDelayThenAResumesAndBLeaves()
     {
-        using Bundle b = StartDash(pads: 2, full: true);
-        Choose(b, 1, 10);
-        Choose(b, 1, 2);
-        b.Press(Buttons.A, 0, 1);
-        b.Press(Buttons.A, 1, 1);
+        using Bundle b = JoinCoop();
         // Start is held on the turn's pad from the start of play: the 1 s delay that keeps the
         // start press out of the level holds it off.
         b.Pads[0].Set(Buttons.Start, true);

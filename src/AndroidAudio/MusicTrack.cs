@@ -17,7 +17,7 @@ namespace AndroidAudio
         private AudioTrack sound;
         private SoundEffect_PlayState playstate;
         private bool loop;
-        private float volume;
+        private float volume = 1f;
         private Task playingtask;
 
         public MusicTrack(string filename)
@@ -46,6 +46,7 @@ namespace AndroidAudio
                 m.Write(buffer, 0, bufferLength);
                 bufferLength = fileget.Read(buffer, 0, buffer.Length);
             }
+            fileget.Dispose();
             filedata = m.ToArray();
         }
 
@@ -90,7 +91,7 @@ namespace AndroidAudio
             {
                 sound = new AudioTrack(Android.Media.Stream.Music, sampleRate, ChannelConfiguration.Stereo, Android.Media.Encoding.Pcm16bit, sampleRate, AudioTrackMode.Stream);
             }
-            // Applies a volume set before Play.
+            // Applies a volume set before Play, else full volume.
             sound.SetStereoVolume(volume, volume);
             sound.Play();
             playingtask = sound.WriteAsync(filedata, 0, filedata.Length);

@@ -162,6 +162,7 @@ namespace AndroidAudio
 				ms.Write (senddata, 0, q);
 				q = s.Read (senddata, 0, senddata.Length);
 			}
+			s.Dispose ();
 			
 			byte [] ret = ms.ToArray ();
 			ms.Dispose();

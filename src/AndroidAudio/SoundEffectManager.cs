@@ -56,6 +56,7 @@ namespace AndroidAudio
 				ms.Write (senddata, 0, q);
 				q = s.Read (senddata, 0, senddata.Length);
 			}
+			s.Dispose ();
 			
 			cache.Add (idkey, ms.ToArray());
 			ms.Dispose ();

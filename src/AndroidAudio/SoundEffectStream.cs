@@ -137,7 +137,7 @@ namespace AndroidAudio
                 {
 				    // A completed single write means the effect is over: priority drops to 0 so
 				    // any sound can take the slot.
-				    if (playingtask.IsCompleted)
+				    if (playingtask.IsCompleted && !playingtask.IsFaulted)
                     {
 					    playingtask.Dispose ();
 						playingtask = null;

@@ -1,6 +1,9 @@
 using System.IO;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using CylaVio;
 using StarbeamDefenderGame;
 using Xunit;
 
@@ -66,6 +69,25 @@ public class LauncherTests
         bundle.Hold(Buttons.B, () => bundle.Shows("Menu/background"));
         Assert.Equal(0.9f, bundle.Field<ScreenSize>("screensizemenu").GetScreenSizeMod);
         Assert.False(bundle.Exited);
+    }
+
+    [Fact]
+    public void TheFrameIsScaledToTheScreensOwnSize()
+    {
+        // A 1280x720 screen, as the launcher asks for: the frame at factor 0.9 is 1152x648 at
+        // (64, 36), with the black border all round. Under Xvfb with no window manager the
+        // window stays 800x480, which holds the buffer's bottom left (from y 240, up to x 800).
+        using Bundle bundle = new Bundle();
+        bundle.Frames(1);
+        GraphicsDeviceManager graphics = bundle.Field<GraphicsDeviceManager>("graphics");
+        graphics.IsFullScreen = false;
+        graphics.ApplyChanges();
+        Assert.Equal(1280, bundle.Game.GraphicsDevice.PresentationParameters.BackBufferWidth);
+        typeof(MasterMenu).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bundle.Game, new object[] { new GameTime() });
+        Color[] shown = new Color[1280 * 720];
+        bundle.Game.GraphicsDevice.GetBackBufferData(shown);
+        Assert.Equal(bundle.ColourOf("Menu/background"), shown[400 * 1280 + 70]);
+        Assert.Equal(Color.Black, shown[690 * 1280 + 400]);
     }
 
     [Fact]

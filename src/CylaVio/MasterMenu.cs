@@ -241,11 +241,12 @@ namespace CylaVio
 			
             spriteBatch.Begin();
             Rectangle source = new Rectangle(0, 0, 1280, 720);
-            // Output is scaled against 1920x1080, not the 1280x720 buffer; with factor 0.9 the
-            // target is 1728x972 at (96, 54).
-            int width = (int)(1920 * screensizemenu.GetScreenSizeMod);
-            int height = (int)(1080 * screensizemenu.GetScreenSizeMod);
-            Rectangle target = new Rectangle((1920 - width) / 2, (1080 - height) / 2, width, height);
+            // Output is scaled against the screen's back buffer; on a 1920x1080 screen with factor
+            // 0.9 the target is 1728x972 at (96, 54).
+            PresentationParameters screen = GraphicsDevice.PresentationParameters;
+            int width = (int)(screen.BackBufferWidth * screensizemenu.GetScreenSizeMod);
+            int height = (int)(screen.BackBufferHeight * screensizemenu.GetScreenSizeMod);
+            Rectangle target = new Rectangle((screen.BackBufferWidth - width) / 2, (screen.BackBufferHeight - height) / 2, width, height);
             spriteBatch.Draw(backbuffer, target , source, Color.White);
             spriteBatch.End();
             base.Draw(gameTime);

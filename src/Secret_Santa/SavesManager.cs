@@ -94,7 +94,7 @@ namespace Secret_Santa
 				// A missing file gives a fresh empty table.
 				if (container.FileExists("singlesaves.dat"))
 				{
-					Stream stream = container.OpenFile("singlesaves.dat", FileMode.Open);
+					using Stream stream = container.OpenFile("singlesaves.dat", FileMode.Open);
 					XmlSerializer serializer = new XmlSerializer(typeof(Secret_Santa.Code.Save.GameSave));
 					singleplayerscores = (Secret_Santa.Code.Save.GameSave)serializer.Deserialize(stream);
 
@@ -118,7 +118,7 @@ namespace Secret_Santa
 			{
 				if (container.FileExists("rushsaves.dat"))
 				{
-					Stream stream = container.OpenFile("rushsaves.dat", FileMode.Open);
+					using Stream stream = container.OpenFile("rushsaves.dat", FileMode.Open);
 					XmlSerializer serializer = new XmlSerializer(typeof(Secret_Santa.Code.Save.GameSave));
 					singleplayerrushtimes = (Secret_Santa.Code.Save.GameSave)serializer.Deserialize(stream);
 
@@ -142,7 +142,7 @@ namespace Secret_Santa
 			{
 				if (container.FileExists("multirace.dat"))
 				{
-					Stream stream = container.OpenFile("multirace.dat", FileMode.Open);
+					using Stream stream = container.OpenFile("multirace.dat", FileMode.Open);
 					XmlSerializer serializer = new XmlSerializer(typeof(Secret_Santa.Code.Save.GameSave));
 					multiplayerracescores = (Secret_Santa.Code.Save.GameSave)serializer.Deserialize(stream);
 
@@ -167,7 +167,7 @@ namespace Secret_Santa
 			{
 				if (container.FileExists("coopsaves.dat"))
 				{
-					Stream stream = container.OpenFile("coopsaves.dat", FileMode.Open);
+					using Stream stream = container.OpenFile("coopsaves.dat", FileMode.Open);
 					XmlSerializer serializer = new XmlSerializer(typeof(Secret_Santa.Code.Save.CoopGameSave));
 					coopsavetimes = (Secret_Santa.Code.Save.CoopGameSave)serializer.Deserialize(stream);
 
@@ -185,6 +185,7 @@ namespace Secret_Santa
 
 			}
 
+			container.Dispose();
 		}
 
 
@@ -277,6 +278,7 @@ namespace Secret_Santa
 
 			}
 
+			container.Dispose();
 		}
 	}
 }

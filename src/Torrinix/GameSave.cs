@@ -64,7 +64,7 @@ namespace Torrinix
 
 		/// <summary>
 		/// A score of 0 marks an empty slot. A new score fills the first empty slot. If there is
-		/// none, it replaces the lowest score. SaveData then re-sorts the table.
+		/// none, it replaces the lowest score when it is higher. SaveData then re-sorts the table.
 		/// </summary>
 		public void SaveNewScore(String PlayerName, int Score)
 		{
@@ -83,7 +83,10 @@ namespace Torrinix
 					SaveSlot = Index;
 				}
 			}
-			Save[SaveSlot].SetEntry(PlayerName, Score);
+			if (Save[SaveSlot].Score < Score)
+			{
+				Save[SaveSlot].SetEntry(PlayerName, Score);
+			}
 			SaveData();
 		}
 
@@ -129,12 +132,11 @@ namespace Torrinix
 			{
 				try
 				{
-					StorageContainer StorageGame;
 					//http://msdn.microsoft.com/en-us/library/bb200104.aspx Save Game Data
 					IAsyncResult result = SDevice.BeginOpenContainer("StarbeamSaves", null, null);
-					// Blocks until the container is open.
+					// Blocks until the container is open; it is closed when the block is left.
 					result.AsyncWaitHandle.WaitOne();
-					StorageGame = SDevice.EndOpenContainer(result);
+					using StorageContainer StorageGame = SDevice.EndOpenContainer(result);
 
 					System.IO.Stream StorageStream;
 					XmlSerializer SXml;
@@ -190,11 +192,10 @@ namespace Torrinix
 			SortSaves();
 			try
 			{
-				StorageContainer StorageGame;
 				//http://msdn.microsoft.com/en-us/library/bb200104.aspx Save Game Data
 				IAsyncResult result = SDevice.BeginOpenContainer("StarbeamSaves", null, null);
 				result.AsyncWaitHandle.WaitOne();
-				StorageGame = SDevice.EndOpenContainer(result);
+				using StorageContainer StorageGame = SDevice.EndOpenContainer(result);
 
 				if (StorageGame.FileExists("highscores.dat"))
 				{

@@ -1,7 +1,8 @@
 // Stand-in for XNA's Microsoft.Xna.Framework.Storage, which MonoGame does not have: a working
 // replacement over real files. A container is a folder named after it under the storage root,
 // which is the folder that the XNA_STORAGE_ROOT environment variable names, or else FamilyFunBundle
-// under the user's local application data. Every request completes at once.
+// under the user's local application data. Every request completes at once. As on the console,
+// a device holds one open container at a time: opening another before it is disposed throws.
 using System;
 using System.IO;
 using System.Threading;
@@ -38,9 +39,14 @@ namespace Microsoft.Xna.Framework.Storage
             return (StorageDevice)((CompletedResult)result).Value;
         }
 
+        internal StorageContainer Open;
+
         public IAsyncResult BeginOpenContainer(string displayName, AsyncCallback callback, object state)
         {
-            return Complete(new StorageContainer(Path.Combine(Root, displayName)), callback, state);
+            if (Open != null)
+                throw new InvalidOperationException("A container is already open on this device.");
+            Open = new StorageContainer(this, Path.Combine(Root, displayName));
+            return Complete(Open, callback, state);
         }
 
         public StorageContainer EndOpenContainer(IAsyncResult result)
@@ -74,10 +80,12 @@ namespace Microsoft.Xna.Framework.Storage
 
     public sealed class StorageContainer : IDisposable
     {
+        readonly StorageDevice device;
         readonly string folder;
 
-        internal StorageContainer(string folder)
+        internal StorageContainer(StorageDevice device, string folder)
         {
+            this.device = device;
             this.folder = folder;
             Directory.CreateDirectory(folder);
         }
@@ -99,6 +107,8 @@ namespace Microsoft.Xna.Framework.Storage
 
         public void Dispose()
         {
+            if (device.Open == this)
+                device.Open = null;
         }
     }
 }

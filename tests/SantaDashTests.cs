@@ -13,6 +13,7 @@ using System.Xml.Serialization;
 using CylaVio;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Storage;
 using Ouya.Console.Api;
 using Secret_Santa;
 using Secret_Santa.Code.Save;
@@ -402,5 +403,31 @@ public class SantaDashTests
         Choose(b, 1, 10);
         Choose(b, 0, 11);
         Assert.Equal(0f, Bundle.Private<Vector4>(Bundle.Private<object>(Dash(b), "multiplayerracemenu"), "enabledplayers").Y);
+    }
+
+    [Fact]
+    public void EachSaveReopensTheStorageSoTheNextSaveIsKeptToo()
+    {
+        string root = Directory.CreateTempSubdirectory("bundle").FullName;
+        Environment.SetEnvironmentVariable("XNA_STORAGE_ROOT", root);
+        SavesManager saves = new SavesManager(StorageDevice.EndShowSelector(StorageDevice.BeginShowSelector(null, null)));
+        saves.LoadFiles();
+        saves.SinglePlayerScores.AddNewItem("Player 1", 3);
+        saves.SaveFiles();
+        saves.SinglePlayerScores.AddNewItem("Player 2", 5);
+        saves.SaveFiles();
+        using FileStream stream = File.OpenRead(Path.Combine(root, "SantaDashII", "singlesaves.dat"));
+        TimeSaveStruct[] kept = ((GameSave)new XmlSerializer(typeof(GameSave)).Deserialize(stream)).saveditems;
+        Assert.Equal(new[] { "Player 2", "Player 1" }, kept.Take(2).Select(k => k.Name));
+    }
+
+    [Fact]
+    public void APresentThrownBackwardsLandsOnItsEndX()
+    {
+        ObjectThrower present = new ObjectThrower(new Vector2(500, 100), new Vector2(300, 400), -7, 0, 0);
+        while (!present.MovePresent())
+        {
+        }
+        Assert.Equal(300, present.PosX);
     }
 }

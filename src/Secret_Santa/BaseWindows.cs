@@ -92,7 +92,7 @@ namespace Secret_Santa
 					break;
 				case 1: //fade in end
 					animframe = 0;
-					fadestate = 0;
+					fadestate = 1;
 					// Phase 1 skips the hidden wait and starts stepping after one 200 ms frame.
 					animtimer = 200;
 					break;

@@ -268,8 +268,7 @@ namespace Secret_Santa
         }
 
         /// <summary>
-        /// The keyboard counterpart of the one-button rule; it counts NumPad8 where IsValidKeyDown
-        /// checks NumPad6.
+        /// The keyboard counterpart of the one-button rule.
         /// </summary>
         private bool IsValidInputOneOnly(KeyboardState padstate)
         {
@@ -294,7 +293,7 @@ namespace Secret_Santa
             {
                 presscount++;
             }
-            if (padstate.IsKeyDown(Keys.NumPad8))
+            if (padstate.IsKeyDown(Keys.NumPad6))
             {
                 presscount++;
             }

@@ -700,8 +700,8 @@ namespace Secret_Santa
                 }
             }
             houses.TrimExcess();
-            // Props and windows are removed in reverse order, so RemoveAt does not shift entries
-            // that are still to be visited.
+            // Props, chimneys and windows are removed in reverse order, so RemoveAt does not shift
+            // entries that are still to be visited.
             for (int counter = extraobjects.Count - 1; counter > -1; counter--)
             {
                 if (extraobjects[counter].PosX + extraobjects[counter].UseTexture.Width < camerax)
@@ -710,6 +710,13 @@ namespace Secret_Santa
                 }
             }
             extraobjects.TrimExcess();
+            for (int counter = chimneys.Count - 1; counter > -1; counter--)
+            {
+                if (chimneys[counter].PosX + chimneys[counter].UseTexture.Width < camerax)
+                {
+                    chimneys.RemoveAt(counter);
+                }
+            }
             for (int counter = windows.Count - 1; counter > -1; counter--)
             {
                 if (windows[counter].Position.X + windows[counter].Size.X < camerax)
@@ -1067,7 +1074,7 @@ namespace Secret_Santa
             ObjectHouseOne house = new ObjectHouseOne(new Vector2(posx, 656 - BuildingTextureThree.Height), new Vector2(290, 760));
             house.Texture = BuildingTextureThree;
             houses.Add(house);
-            chimneys.Add(new ForegroundObject(new Vector2(posx + buildingtexturethree.Width - 150, 612 - buildingtextureone.Height - 64),
+            chimneys.Add(new ForegroundObject(new Vector2(posx + buildingtexturethree.Width - 150, 612 - buildingtexturethree.Height - 64),
                                               chimneytexturethree,
                                               new Vector2(chimneytexturethree.Width, chimneytexturethree.Height)));
 
@@ -1532,6 +1539,7 @@ namespace Secret_Santa
             throwpoints = new List<Vector4>();
             gameplaystate = 0;
             lightchangespeed = 2000;
+            buttonevents.Speed = (500f / lightchangespeed);
             currentlightcolor = 0;
             nextlightchange = 0;
             updatetimems = 0;

@@ -32,8 +32,7 @@ namespace Secret_Santa
         }
 
         /// <summary>
-        /// Whatever visibleleft is, hideleft comes out false, while right and below come out as the
-        /// opposite of their flags.
+        /// Each hide flag comes out as the opposite of its visible flag.
         /// </summary>
         public HideZones(Rectangle zone, bool visibleleft, bool visibleright, bool visiblebelow, bool crouchneeded)
         {
@@ -45,7 +44,7 @@ namespace Secret_Santa
             }
             else
             {
-                hideleft = false;
+                hideleft = true;
             }
 
             if (visibleright)
@@ -156,7 +155,7 @@ namespace Secret_Santa
                 top = one.Top;
             }
 
-            if (one.Bottom < two.Bottom)
+            if (one.Bottom > two.Bottom)
             {
                 bottom = two.Bottom;
             }
@@ -165,7 +164,7 @@ namespace Secret_Santa
                 bottom = one.Bottom;
             }
 
-            if (one.Left > two.Left)
+            if (one.Left < two.Left)
             {
                 left = two.Left;
             }

@@ -71,7 +71,7 @@ namespace Secret_Santa
 
                 if (enabledplayers.Y == 0)
                 {
-                    sourceRectangle = new Rectangle(260, 0, 256, 45);
+                    sourceRectangle = new Rectangle(256, 0, 256, 45);
                     destinationRectangle = new Rectangle(730, 285, 256, 45);
                     spritebatch.Draw(menutext, destinationRectangle, sourceRectangle, Color.White);
                 }

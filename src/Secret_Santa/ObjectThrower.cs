@@ -80,8 +80,8 @@ namespace Secret_Santa
 		{
 			position.X += xmomentum;
 
-			// The clamp only stops motion to the right.
-			if (position.X > maxx)
+			// The clamp stops motion at the end X, to the right or to the left.
+			if ((xmomentum > 0 && position.X > maxx) || (xmomentum < 0 && position.X < maxx))
 				position.X = maxx;
 
 			position.Y += ymomentum;

@@ -19,11 +19,6 @@ namespace Secret_Santa
         private SoundEffect miss;
         private SoundEffect hit;
 
-        /// <summary>
-        /// Never assigned here, so MakeSoundChanges needs it set before it runs.
-        /// </summary>
-        private SoundEffectInstance thememusic;
-
         public SoundEffect CorrectHit
         {
             get { return hit; }
@@ -60,8 +55,7 @@ namespace Secret_Santa
             {
                 audioclips[i].Volume = vol;
             }
-            vol = (float)(0.01f * musicvolume);
-            thememusic.Volume = vol;
+            Torrinix.Global.SoundManager.MakeSoundChanges(musicvolume, soundfxvolume);
         }
 
         /// <summary>
@@ -75,8 +69,7 @@ namespace Secret_Santa
             {
                 audioclips[i].Volume = vol;
             }
-            vol = (float)(0.01f * musicvol);
-            thememusic.Volume = vol;
+            Torrinix.Global.SoundManager.MakeSoundChanges(musicvol, soundvol);
         }
 
         public void DoSoundFX()

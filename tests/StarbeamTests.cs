@@ -325,4 +325,42 @@ public class StarbeamTests
         Assert.Equal(100, Global.SoundManager.SoundFXVolume);
         Assert.Equal(0, Global.SoundManager.MusicVolume);
     }
+
+    [Fact]
+    public void HitsLandWhereTheThingsAreAndTheirRumbleEndsOnTime()
+    {
+        using Bundle bundle = new Bundle();
+        ToLevelOne(bundle);
+        Player player = Global.PlayerInfo;
+        player.Invulnerable = false;
+        Rectangle box = player.CollisionBox;
+        int life = player.Life;
+        // A half-size boulder's box is (19, 19, 29, 27) from its corner: the ship just below it
+        // is missed, the ship inside it is hit.
+        clsBoulders boulder = new clsBoulders();
+        boulder.CreateBoulder(Vector2.Zero, new Vector2(1000, 100), 0.5f);
+        player.Position = new Vector2(1030 - box.Left - box.Width / 2, 150 - box.Top);
+        boulder.MoveBoulderAsh(720, Global.AI.MapMaxWidth, 0);
+        Assert.Equal(life, player.Life);
+        player.Position.Y = 140 - box.Top;
+        boulder.MoveBoulderAsh(720, Global.AI.MapMaxWidth, 0);
+        Assert.Equal(life - 5, player.Life);
+
+        // A quantum bomb hurts a saucer right under it, after one far away.
+        foreach (Saucer s in Global.AI.FlyingSaucers)
+            s.Life = 0;
+        Saucer far = Global.AI.FlyingSaucers[0], under = Global.AI.FlyingSaucers[1];
+        far.Life = under.Life = 100;
+        far.Position.X = 3500;
+        under.Position.X = 1000;
+        Global.AI.QuantumBomb(new Vector2(1000, 300), 40);
+        Assert.Equal(100, far.Life);
+        Assert.Equal(60, under.Life);
+
+        // The bomb's rumble stops once its 500 ms have run, to the millisecond.
+        Assert.Equal(1f, bundle.Pads[0].Rumble, 0.01f);
+        Global.DoUpdateVibrate(300);
+        Global.DoUpdateVibrate(200);
+        Assert.Equal(0f, bundle.Pads[0].Rumble);
+    }
 }

@@ -1133,8 +1133,6 @@ namespace Torrinix
         public void BomberLaser()
         {
             int i;
-            // ReturnRange is not reset between saucers, so when a saucer shares the player's X its
-            // distance is the previous saucer's.
             int ReturnRange = 0;
             int dosound = 0;
             for (i = 0; i < 50; i++)
@@ -1217,10 +1215,10 @@ namespace Torrinix
             {
                 ToX += MapMaxWidth;
             }
-            // When both points coincide the method returns 0 and leaves rtnRange untouched, so
-            // callers must reset it beforehand or they read the previous distance.
+            // When both points coincide the method returns 0 with a range of 0.
             if (ToX == FromX)
             { // Same!
+                rtnRange = 0;
                 return 0;
             }
             // ToX lies to the left of FromX here. r1 is the distance going right across the wrap
@@ -1280,8 +1278,6 @@ namespace Torrinix
         public int QuantumBomb(Microsoft.Xna.Framework.Vector2 Position, int Damage)
         {
             int i;
-            // temprange is shared across every check and is not reset, so an object at exactly
-            // Position.X reuses the previous object's distance.
             int temprange = 0, ScoreValue = 0;
             Global.AddVibrate((float)1, 500);
             for (i = 0; i < 50; i++)

@@ -132,16 +132,14 @@ namespace Torrinix
 						this.Position.Y += (this.Speed * TimePassed);
 					}
 				}
-				else
+			}
+			else
+			{
+				// Random Stop
+				Move = Global.RandomSeed.Next( 1000 );
+				if( Move == 0)
 				{
-					// Random Stop
-					Move = Global.RandomSeed.Next( 1000 );
-					if( Move == 0)
-					{
-						// Reached only when neither comparison with HoverHeight holds, as in
-						// Fighter_Saucer.
-						this.HoverHeight = Global.RandomSeed.Next( MaxY - (int) this.TextureSize.Y ) + (int) this.TextureSize.Y;
-					}
+					this.HoverHeight = Global.RandomSeed.Next( MaxY - (int) this.TextureSize.Y ) + (int) this.TextureSize.Y;
 				}
 			}
 			if( this.Position.Y > this.TextureSize.Y )

@@ -67,14 +67,11 @@ namespace Torrinix
                 // Check for key depress
                 if (k.IsKeyDown(Keys.W) || k.IsKeyDown(Keys.Up) | gp.ThumbSticks.Left.Y > 0)
                 {
-                    // Items run 0 to 3 while only 0 (Yes) and 1 (No) are drawn and handled; on a
-                    // platform other than 0, index 2 is skipped in both directions.
+                    // Only 0 (Yes) and 1 (No) are drawn and handled.
                     SelectedItem -= 1;
                     if (SelectedItem < 0)
                         SelectedItem = 0;
 
-                    // Moving up from 3 on a platform other than 0 lands on 2, which is pushed back
-                    // to 1.
                     if (Global.Platform != 0 && SelectedItem == 2)
                         SelectedItem = 1;
 
@@ -84,11 +81,9 @@ namespace Torrinix
                 if (k.IsKeyDown(Keys.S) || k.IsKeyDown(Keys.Down) | gp.ThumbSticks.Left.Y < 0)
                 {
                     SelectedItem += 1;
-                    if (SelectedItem > 3)
-                        SelectedItem = 3;
+                    if (SelectedItem > 1)
+                        SelectedItem = 1;
 
-                    // Moving down from 1 on a platform other than 0 lands on 2, which is pushed on
-                    // to 3.
                     if (Global.Platform != 0 && SelectedItem == 2)
                         SelectedItem = 3;
 

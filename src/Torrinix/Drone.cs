@@ -69,10 +69,9 @@ namespace Torrinix
 					Destination.X = 0;
 				}
 
-				// Only the rightward branch wraps, and only below 0.
-				if (Position.X < 0)
+				if (Position.X > MapMaxWidth)
 				{
-					Position.X += MapMaxWidth;
+					Position.X -= MapMaxWidth;
 				}
 
 
@@ -88,6 +87,11 @@ namespace Torrinix
 				{
 					Position.X -= Destination.X;
 					Destination.X = 0;
+				}
+
+				if (Position.X < 0)
+				{
+					Position.X += MapMaxWidth;
 				}
 			}
 

@@ -134,16 +134,14 @@ namespace Torrinix
 						this.Position.Y += (this.Speed * TimePassed);
 					}
 				}
-				else
+			}
+			else
+			{
+				// Random Stop
+				Move = Global.RandomSeed.Next( 1000 );
+				if( Move == 0)
 				{
-					// Random Stop
-					Move = Global.RandomSeed.Next( 1000 );
-					if( Move == 0)
-					{
-						// This runs only when Y is neither above, below nor equal to HoverHeight,
-						// so as written it is reached only if Y is NaN.
-						this.HoverHeight = Global.RandomSeed.Next( MaxY - (int) this.TextureSize.Y ) + (int) this.TextureSize.Y;
-					}
+					this.HoverHeight = Global.RandomSeed.Next( MaxY - (int) this.TextureSize.Y ) + (int) this.TextureSize.Y;
 				}
 			}
 			if( this.Position.Y > this.TextureSize.Y )

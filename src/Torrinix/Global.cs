@@ -469,7 +469,7 @@ namespace Torrinix
                 Top = One.Top;
             }
 
-            if (One.Bottom < Two.Bottom)
+            if (One.Bottom > Two.Bottom)
             {
                 Bottom = Two.Bottom;
             }
@@ -478,7 +478,7 @@ namespace Torrinix
                 Bottom = One.Bottom;
             }
 
-            if (One.Left > Two.Left)
+            if (One.Left < Two.Left)
             {
                 Left = Two.Left;
             }
@@ -731,10 +731,10 @@ namespace Torrinix
                 // Dump out the elapsed time value
                 vibratetimeremaining -= timems;
 
-                // If the time is below zero, it's no longer vibrating.
-                if (vibratetimeremaining < 0)
+                // If the time is used up, it's no longer vibrating.
+                if (vibratetimeremaining <= 0)
                 {
-                    // Once the countdown passes below zero, the motor is switched off and the
+                    // Once the countdown reaches zero, the motor is switched off and the
                     // remainder is clamped back to 0.
                     GamePad.SetVibration(Controller, 0f, 0f);
 

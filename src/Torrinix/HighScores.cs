@@ -142,15 +142,15 @@ namespace Torrinix
             Global.GameFont.DrawText(new Vector2(500, 230), spriteBatch, "Score", 16, Color.Yellow, 1);
             Global.GameFont.DrawText(new Vector2(750, 230), spriteBatch, "Name", 16, Color.Yellow, 1);
 
-            // The rank shown is displayscore+1, so the second page also counts 1 to 10 rather than
-            // 11 to 20. Entries with a zero score are left blank.
+            // The rank shown counts on from the page's first entry, so the second page shows 11 to
+            // 20. Entries with a zero score are left blank.
             for (int displayscore = 0; displayscore < 10; displayscore++)
             {
            
 
                 if (Global.SaveFileManager.Save[displayscore+DisplayFrom].Score != 0)
                 {
-                    Global.GameFont.DrawText(new Vector2(320, 260+(displayscore*30)), spriteBatch, (displayscore+1).ToString(), 12, Color.Yellow, 1);
+                    Global.GameFont.DrawText(new Vector2(320, 260+(displayscore*30)), spriteBatch, (displayscore+DisplayFrom+1).ToString(), 12, Color.Yellow, 1);
                     Global.GameFont.DrawText(new Vector2(500, 260 + (displayscore * 30)), spriteBatch, Global.SaveFileManager.Save[displayscore + DisplayFrom].Score.ToString(), 12, Color.Yellow, 1);
                     Global.GameFont.DrawText(new Vector2(750, 260 + (displayscore * 30)), spriteBatch, Global.SaveFileManager.Save[displayscore + DisplayFrom].Name, 12, Color.Yellow, 1);
                 }

@@ -132,11 +132,11 @@ namespace Torrinix
             //Information Panel
             Rectangle ScreenArea = new Rectangle(Global.GameWindow.Left, Global.GameWindow.Bottom - 75, Global.GameWindow.Width, 75);
 
-            // The help panel is rebuilt here with only the first two of the three panes added in
-            // LoadLevelContent.
+            // The help panel is rebuilt here with the three panes added in LoadLevelContent.
             Information = new clsInfoManager("Starbeam/Level3/informationpane", Content);
             Information.AddItem(new InfoItem(ScreenArea, new Rectangle(0, 0, 1024, 75), ScreenArea));
             Information.AddItem(new InfoItem(ScreenArea, new Rectangle(0, 75, 1024, 75), ScreenArea));
+            Information.AddItem(new InfoItem(ScreenArea, new Rectangle(0, 150, 1024, 75), ScreenArea));
         }
 
         public override void GotoNextlevel()

@@ -218,7 +218,7 @@ namespace Torrinix
             // volcano and not with the playfield.
             int Vx = VolcanoLayerConvertToScreenPos(1000, 380);
 
-            destinationrect = new Rectangle(Vx, FloorHeight - 360 + GameWindow.Top, 380, 380);
+            destinationrect = new Rectangle(Vx + GameWindow.Left, FloorHeight - 360 + GameWindow.Top, 380, 380);
 
             spriteBatch.Draw(GunTexture, destinationrect, sourcerect, Color.White);
         }

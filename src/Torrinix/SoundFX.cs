@@ -176,8 +176,7 @@ namespace Torrinix
             Saucer_BeamLaser.SetVolume(soundvol, soundvol);
             Player_Move.SetVolume(soundvol, soundvol);
 
-            // The loop stops at Count - 1, so the last pooled track is not given the new volume.
-            for (int i = 0; i < AudioStreamPlayers.Count() - 1; i++)
+            for (int i = 0; i < AudioStreamPlayers.Count(); i++)
             {
                 AudioStreamPlayers[i].SetStereoVolume(soundvol, soundvol);
             }
@@ -248,7 +247,7 @@ namespace Torrinix
             Saucer_BeamLaser.SetVolume(soundvol, soundvol);
             Player_Move.SetVolume(soundvol, soundvol);
 
-            for (int i = 0; i < AudioStreamPlayers.Count() - 1; i++)
+            for (int i = 0; i < AudioStreamPlayers.Count(); i++)
             {
                 AudioStreamPlayers[i].SetStereoVolume(soundvol, soundvol);
             }

@@ -29,8 +29,8 @@ namespace Torrinix
         private int Flash;
         private int NextChange;
         /// <summary>
-        /// Set once a start input is seen. After that, input is no longer polled and the next
-        /// update hands over the chosen storage and switches the menu index.
+        /// Set once a start input is seen. Until the next update has handed over the chosen storage
+        /// and switched the menu index, input is not polled.
         /// </summary>
         private bool ShowingStorageSelect;
         IAsyncResult StorageResult;
@@ -84,6 +84,7 @@ namespace Torrinix
         {
             Global.SaveFileManager.SetDevice(StorageDevice.EndShowSelector(StorageResult));
             Global.SaveFileManager.LoadData();
+            ShowingStorageSelect = false;
             Global.DisplayMenuIndex = 1;
            
         }

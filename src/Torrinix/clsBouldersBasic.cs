@@ -168,8 +168,7 @@ namespace Torrinix
 			float ModifiedSize = Size.X * 0.0078125f;
 
 			PlayerRect = new Rectangle((int)(Global.PlayerInfo.Position.X + Global.PlayerInfo.CollisionBox.Left), (int)(Global.PlayerInfo.Position.Y + Global.PlayerInfo.CollisionBox.Top), Global.PlayerInfo.CollisionBox.Width, Global.PlayerInfo.CollisionBox.Height);
-			// The box height is not scaled by size, unlike its left, top and width.
-			if (Global.RectangularCollision(PlayerRect, new Rectangle((int)(Position.X + (int)((float)CollisionBox.Left * ModifiedSize)), (int)(Position.Y + (int)((float)CollisionBox.Top * ModifiedSize)), (int)((float)CollisionBox.Width * ModifiedSize), CollisionBox.Height), out Collision) == 1)
+			if (Global.RectangularCollision(PlayerRect, new Rectangle((int)(Position.X + (int)((float)CollisionBox.Left * ModifiedSize)), (int)(Position.Y + (int)((float)CollisionBox.Top * ModifiedSize)), (int)((float)CollisionBox.Width * ModifiedSize), (int)((float)CollisionBox.Height * ModifiedSize)), out Collision) == 1)
 			{
 				if (Global.PlayerInfo.Invulnerable == false)
 				{
@@ -278,7 +277,7 @@ namespace Torrinix
 			float ModifiedSize = Size.X * 0.0078125f;
 
 			PlayerRect = new Rectangle((int)(Global.PlayerInfo.Position.X + Global.PlayerInfo.CollisionBox.Left), (int)(Global.PlayerInfo.Position.Y + Global.PlayerInfo.CollisionBox.Top), Global.PlayerInfo.CollisionBox.Width, Global.PlayerInfo.CollisionBox.Height);
-			if (Global.RectangularCollision(PlayerRect, new Rectangle((int)(Position.X + (int)((float)CollisionBox.Left * ModifiedSize)), (int)(Position.Y + (int)((float)CollisionBox.Top * ModifiedSize)), (int)((float)CollisionBox.Width * ModifiedSize), CollisionBox.Height), out Collision) == 1)
+			if (Global.RectangularCollision(PlayerRect, new Rectangle((int)(Position.X + (int)((float)CollisionBox.Left * ModifiedSize)), (int)(Position.Y + (int)((float)CollisionBox.Top * ModifiedSize)), (int)((float)CollisionBox.Width * ModifiedSize), (int)((float)CollisionBox.Height * ModifiedSize)), out Collision) == 1)
 			{
 				if (Global.PlayerInfo.Invulnerable == false)
 				{

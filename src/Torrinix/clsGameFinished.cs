@@ -19,7 +19,7 @@ namespace Torrinix
         private int BlinkDown;
         private int credittoggle;
         private int creditdisplay;
-        private int scrolltextposition;
+        private float scrolltextposition;
         private int scrolltimer;
         private int KeyDelay;
 
@@ -115,13 +115,11 @@ namespace Torrinix
             {
                 if (gamepad.IsButtonDown(Buttons.A))
                 {
-                    // Casting each frame to int drops fractions, so frames shorter than 5 ms (10
-                    // ms at normal speed) do not move the text.
-                    scrolltextposition -= (int)(200 * (TimeMS / 1000.0));
+                    scrolltextposition -= (float)(200 * (TimeMS / 1000.0));
                 }
                 else
                 {
-                    scrolltextposition -= (int)(100 * (TimeMS / 1000.0));
+                    scrolltextposition -= (float)(100 * (TimeMS / 1000.0));
                 }
 
                 if (scrolltextposition < 200)
@@ -138,13 +136,13 @@ namespace Torrinix
                     Playstate = 2;
                     creditdisplay = 0;
                     credittoggle = 3500;
+                    KeyDelay = 1000;
 
                 }
             }
             else
             {
-                // KeyDelay is never set above 0 in this class, so this branch runs on the first
-                // frame of state 2.
+                // KeyDelay holds input off for the first second of state 2.
                 KeyDelay -= TimeMS;
                 if (KeyDelay < 0)
                 {
@@ -175,12 +173,10 @@ namespace Torrinix
                     }
 
 
-                    // Holding A from the scroll speed-up straight into state 2 saves the score and
-                    // returns to the main menu right away.
                     if (gamepad.IsButtonDown(Buttons.A))
                     {
-                        // Saved before the menu switch, so the score is stored even though this
-                        // screen is left immediately.
+                        // Saved before the menu switch, so the score is stored as this screen is
+                        // left.
                         Global.SaveFileManager.SaveNewScore(Global.PlayerInfo.Name, Global.PlayerInfo.Score);
                         Global.DisplayMenuIndex = 1;
                         Global.mainMenu.Reset();

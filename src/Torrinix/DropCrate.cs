@@ -41,8 +41,8 @@ namespace Torrinix
         {
             float ExT = (1f / 60f) * timems;
             
-            // Gravity adds 1 per frame-time to the vertical speed, capped at 10, so it reaches
-            // terminal speed after about 10 frames at 60 fps.
+            // Gravity adds 1 per 60 ms to the vertical speed, capped at 10, so it reaches terminal
+            // speed after about 600 ms.
             MoveVector.Y = MoveVector.Y + (ExT * 1);
             if (MoveVector.Y > 10) { MoveVector.Y = 10; }
 

@@ -49,7 +49,7 @@ namespace Torrinix
         public void Move(int XMin, int XMax, int YMin, int YMax, int timems)        // Speed per frame...
         {
             float adjMove;
-            // Speed is per 1/60 s: a 30 ms frame moves half of Speed.
+            // Speed is per 60 ms, as for the ship: a 30 ms frame moves half of Speed.
             adjMove = 0.016666668f * timems;
 
             if (Range == 0)

@@ -86,8 +86,8 @@ namespace Torrinix
 
 		public void MoveSaucer( int MaxX, Vector2 PlayerPos, int TimeMS)
 		{
-			// Scales per-frame speeds to elapsed time: 1/60 per millisecond, so a 16.67 ms frame
-			// gives 1.0 and a 33 ms frame gives about 0.55.
+			// Scales speeds to elapsed time at 1/60 per millisecond, as for the ship and every other
+			// mover: a 16.67 ms frame gives about 0.28 and a 33 ms frame about 0.55.
 			float TimePassed = 0.016666668f * TimeMS;
 
 			this.NextAnimChange -= TimeMS;

@@ -72,8 +72,7 @@ namespace Torrinix
 
         public void Move(Int32 MaxX, Int32 MSExpTime)
         {
-            // Movement is per 60th of a second: 16 ms gives 0.2667, so speed is in pixels per
-            // frame at 60 fps.
+            // Movement is per 60 ms, as for the ship: 16 ms gives 0.2667.
             float ExT = (1f / 60f) * MSExpTime;
 
             // The frame advances every 250 ms and cycles 0..3.

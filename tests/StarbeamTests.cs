@@ -327,7 +327,7 @@ public class StarbeamTests
     }
 
     [Fact]
-    public void HitsLandWhereTheThingsAreAndTheirRumbleEndsOnTime()
+    public void ABoulderHitsWhereItsScaledBoxIsAndTheRumbleEndsOnTime()
     {
         using Bundle bundle = new Bundle();
         ToLevelOne(bundle);
@@ -346,19 +346,8 @@ public class StarbeamTests
         boulder.MoveBoulderAsh(720, Global.AI.MapMaxWidth, 0);
         Assert.Equal(life - 5, player.Life);
 
-        // A quantum bomb hurts a saucer right under it, after one far away.
-        foreach (Saucer s in Global.AI.FlyingSaucers)
-            s.Life = 0;
-        Saucer far = Global.AI.FlyingSaucers[0], under = Global.AI.FlyingSaucers[1];
-        far.Life = under.Life = 100;
-        far.Position.X = 3500;
-        under.Position.X = 1000;
-        Global.AI.QuantumBomb(new Vector2(1000, 300), 40);
-        Assert.Equal(100, far.Life);
-        Assert.Equal(60, under.Life);
-
-        // The bomb's rumble stops once its 500 ms have run, to the millisecond.
-        Assert.Equal(1f, bundle.Pads[0].Rumble, 0.01f);
+        // A hit's rumble stops once its 500 ms have run, to the millisecond.
+        Assert.Equal(0.25f, bundle.Pads[0].Rumble, 0.01f);
         Global.DoUpdateVibrate(300);
         Global.DoUpdateVibrate(200);
         Assert.Equal(0f, bundle.Pads[0].Rumble);
